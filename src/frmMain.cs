@@ -1207,6 +1207,19 @@ namespace SFTPUploader
 
         }
 
+        void SaveGridData(DataGridView grid)
+        {
+            string path = GetApplicationPath() + @"griddata.txt";
+            List<string> lines = new List<string>();
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (row.IsNewRow)
+                    continue;
+                lines.Add(string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))));
+            }
+            File.WriteAllLines(path, lines);
+        }
+
         void dataGridDosis_KeyDown(object sender, KeyEventArgs e)
         {
         }
