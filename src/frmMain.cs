@@ -291,7 +291,7 @@ namespace SFTPUploader
             string name = "", id = "", studyid = "";
             // A new GUID name per call keeps concurrent or leftover dcm2xml outputs from
             // colliding.
-            string xmlpath = GetApplicationPath() + "\\" + Guid.NewGuid().ToString() + ".xml";
+            string xmlpath = Path.Combine(GetApplicationPath(), Guid.NewGuid().ToString() + ".xml");
             try
             {
                 // dcm2xml gets 2 seconds. On timeout or non-zero exit the list shows a placeholder
