@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Windows.Forms;
 using SFTPUploader.Properties;
 
@@ -19,7 +20,13 @@ namespace SFTPUploader
         void frmConfig_FormClosed(object sender, FormClosedEventArgs e)
         {
             if (DialogResult == DialogResult.OK)
+            {
+                // Mono writes a setting that still holds its default as an empty value; setting
+                // each once has all of them written as they are.
+                foreach (SettingsProperty property in Settings.Default.Properties)
+                    Settings.Default[property.Name] = Settings.Default[property.Name];
                 Settings.Default.Save();
+            }
             else
                 Settings.Default.Reload();
         }
