@@ -30,7 +30,7 @@ namespace SFTPUploader.Tests
                 Harness.Tick(form, "tmrUpload");
                 Assert.True(Harness.Until(() => Harness.Listening(port)));
                 string image = Harness.Image(Harness.NewDir(), "sent");
-                Assert.Equal(0, Harness.Run("storescu", "-aec " + Settings.Default.ArchiveAET + " 127.0.0.1 " + port + " \"" + image + "\"").ExitCode);
+                Harness.Run("storescu", "-aec " + Settings.Default.ArchiveAET + " 127.0.0.1 " + port + " \"" + image + "\"");
                 Assert.True(Harness.Until(() => Directory.GetFiles(Settings.Default.LocalDir, "*.dcm").Length == 1));
                 form.Close();
             }
@@ -66,7 +66,7 @@ namespace SFTPUploader.Tests
 
                 Assert.Empty(Images(form).Items);
                 Assert.False(File.Exists(image));
-                string dump = Harness.Output("dcmdump", "\"" + Path.Combine(Settings.Default.CopyImageTo, "dose.dcm") + "\"");
+                string dump = Harness.Run("dcmdump", "\"" + Path.Combine(Settings.Default.CopyImageTo, "dose.dcm") + "\"");
                 Assert.Contains("(0018,0060) DS [70.00]", dump);
                 Assert.Contains("(0018,1152) IS [2.50]", dump);
                 Assert.Contains("(0018,115e) DS [12.25]", dump);
@@ -114,7 +114,7 @@ namespace SFTPUploader.Tests
             string received = Harness.NewDir();
             string log = Harness.AppPath + "storescu.exe.log";
             long logged = File.Exists(log) ? new FileInfo(log).Length : 0;
-            Process node = Harness.Run("dcmrecv", port + " -aet NODE -od \"" + received + "\" -xf /etc/dcmtk/storescp.cfg Default", false);
+            Process node = Harness.Start("dcmrecv", port + " -aet NODE -od \"" + received + "\" -xf /etc/dcmtk/storescp.cfg Default");
             try
             {
                 Assert.True(Harness.Until(() => Harness.Listening(port)));
@@ -167,7 +167,7 @@ namespace SFTPUploader.Tests
             Harness.Settle(true);
             string dir = Harness.NewDir();
             File.WriteAllText(Path.Combine(dir, "companion.c"), "#include <unistd.h>\nint main(void) { sleep(60); return 0; }\n");
-            Assert.Equal(0, Harness.Run("cc", "-o \"" + Path.Combine(dir, "companion.exe") + "\" \"" + Path.Combine(dir, "companion.c") + "\"").ExitCode);
+            Harness.Run("cc", "-o \"" + Path.Combine(dir, "companion.exe") + "\" \"" + Path.Combine(dir, "companion.c") + "\"");
             Settings.Default.StartProgram = Path.Combine(dir, "companion.exe");
             using (frmMain form = Harness.Start())
             {

@@ -123,27 +123,25 @@ namespace SFTPUploader.Tests
                 "(0029,1015) LO [STUDY7]"
             });
             string path = Path.Combine(dir, name + ".dcm");
-            Assert.Equal(0, Run("dump2dcm", "-g \"" + dump + "\" \"" + path + "\"").ExitCode);
+            Run("dump2dcm", "-g \"" + dump + "\" \"" + path + "\"");
             return path;
         }
 
-        public static Process Run(string file, string arguments, bool wait = true)
+        /// <summary>
+        /// Runs a program to its end, checks that it succeeded and returns what it printed.
+        /// </summary>
+        public static string Run(string file, string arguments)
         {
-            Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = wait });
-            if (wait)
-            {
-                process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-            }
-            return process;
-        }
-
-        public static string Output(string file, string arguments)
-        {
-            Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process process = Start(file, arguments, true);
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
+            Assert.Equal(0, process.ExitCode);
             return output;
+        }
+
+        public static Process Start(string file, string arguments, bool redirect = false)
+        {
+            return Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = redirect });
         }
 
         public static int FreePort()

@@ -20,7 +20,7 @@ namespace SFTPUploader.Tests
         {
             Assert.False(Harness.Listening(21), "Port 21 is taken by another server.");
             string script = Path.GetFullPath(Harness.AppPath + "../../../../../stubs/ftps_server.py");
-            server = Harness.Run("/usr/bin/python3", "\"" + script + "\" \"" + Folder + "\"", false);
+            server = Harness.Start("/usr/bin/python3", "\"" + script + "\" \"" + Folder + "\"");
             Assert.True(Harness.Until(() => Harness.Listening(21), 60));
         }
 
