@@ -15,11 +15,6 @@ namespace SFTPUploader.Tests
             return Harness.Field<ListView>(form, "listViewImages");
         }
 
-        static bool ListenerRuns()
-        {
-            return Process.GetProcesses().Any(process => process.ProcessName.Contains("storescp"));
-        }
-
         [Fact]
         public void UploadTickStartsTheArchiveListenerUntilTheFormCloses()
         {
@@ -34,7 +29,7 @@ namespace SFTPUploader.Tests
                 Assert.True(Harness.Until(() => Directory.GetFiles(Settings.Default.LocalDir, "*.dcm").Length == 1));
                 form.Close();
             }
-            Assert.True(Harness.Until(() => !ListenerRuns()));
+            Assert.True(Harness.Until(() => !Harness.Listening(port)));
         }
 
         [Fact]
