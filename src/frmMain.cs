@@ -121,6 +121,9 @@ namespace SFTPUploader
 
         void frmMain_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again each time the window is made anew (ShowInTaskbar changes
+            // on the way to and from the tray); the saved rows are read once.
+            Load -= frmMain_Load;
             // Read extra data that is saved from previous sessions of the software.
             GetGridData(dataGridDosis);
         }

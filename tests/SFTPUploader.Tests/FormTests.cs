@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -39,6 +40,24 @@ namespace SFTPUploader.Tests
                 DataGridView grid = Harness.Field<DataGridView>(second, "dataGridDosis");
                 Assert.Equal(new object[] { "70", "2.5", "12", "chest" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(cell => cell.Value));
                 second.Close();
+            }
+        }
+
+        [Fact]
+        public void RestoringFromTheTrayKeepsTheDoseRowsReadOnce()
+        {
+            Harness.Settle(true);
+            File.WriteAllText(Harness.AppPath + "griddata.txt", "70|2.5|12|chest");
+            using (frmMain form = Harness.Start())
+            {
+                // Minimizing hides the window from the taskbar; a double-click on the tray icon
+                // brings it back, which makes the window anew.
+                form.ShowInTaskbar = false;
+                Harness.Call(form, "notifyIcon1_DoubleClick", null, EventArgs.Empty);
+                Application.DoEvents();
+                Assert.True(form.ShowInTaskbar);
+                Assert.Equal(2, Harness.Field<DataGridView>(form, "dataGridDosis").Rows.Count);
+                form.Close();
             }
         }
 
