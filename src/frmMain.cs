@@ -701,11 +701,15 @@ namespace SFTPUploader
 
             foreach (Process process in processes)
             {
-                if (process.ProcessName.Contains(name))
+                try
                 {
-                    return true;
+                    if (process.ProcessName.Contains(name))
+                    {
+                        return true;
+                    }
                 }
-
+                // A process that ended after the list was taken is not open.
+                catch (InvalidOperationException) { }
             }
             return false;
         }
@@ -1072,11 +1076,15 @@ namespace SFTPUploader
 
             foreach (Process process in processes)
             {
-                if (process.ProcessName.Contains(name))
+                try
                 {
-                    process.Kill();
+                    if (process.ProcessName.Contains(name))
+                    {
+                        process.Kill();
+                    }
                 }
-
+                // A process that ended after the list was taken has nothing left to kill.
+                catch (InvalidOperationException) { }
             }
         }
 

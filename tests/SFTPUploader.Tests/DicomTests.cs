@@ -33,6 +33,33 @@ namespace SFTPUploader.Tests
         }
 
         [Fact]
+        public void ListenerStartsAndStopsWhileOtherProcessesComeAndGo()
+        {
+            // Short processes that end while the program reads the process list.
+            Process churn = Harness.Start("bash", "-c 'while :; do /bin/true; done'");
+            try
+            {
+                for (int round = 0; round < 5; round++)
+                {
+                    Harness.Settle(true);
+                    int port = int.Parse(Settings.Default.ArchivePort);
+                    using (frmMain form = Harness.Start())
+                    {
+                        Harness.Tick(form, "tmrUpload");
+                        Assert.True(Harness.Until(() => Harness.Listening(port)));
+                        form.Close();
+                    }
+                    Assert.True(Harness.Until(() => !Harness.Listening(port)));
+                    Assert.True(File.Exists(Harness.AppPath + "griddata.txt"));
+                }
+            }
+            finally
+            {
+                churn.Kill();
+            }
+        }
+
+        [Fact]
         public void ImagesLeftFromAnEarlierRunAndNewOnesAreListedWithPatientData()
         {
             Harness.Settle(true);
