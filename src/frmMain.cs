@@ -411,6 +411,7 @@ namespace SFTPUploader
         {
             KillProcess("storescp");
             SaveGridData(dataGridDosis);
+            notifyIcon1.Visible = false;
         }
 
         // Create and setup FTP client for use
