@@ -480,9 +480,20 @@ namespace SFTPUploader
             if (theFTPSClient == null)
                 return;
             if (IsFileInUse(filePath.ToString()))
+            {
+                theFTPSClient.Close();
                 return;
+            }
             FileInfo fi = new FileInfo(filePath.ToString());
-            nBytesUploaded = theFTPSClient.PutFile(filePath.ToString(), fi.Name);
+            try
+            {
+                nBytesUploaded = theFTPSClient.PutFile(filePath.ToString(), fi.Name);
+            }
+            catch
+            {
+                // A failed upload keeps the file for the next tick, as in the single-threaded pass.
+                nBytesUploaded = 0;
+            }
             fi = new FileInfo(filePath.ToString());
             // Did something go wrong (whilst uploading the file, or with the server)
             if (nBytesUploaded != 0 && (long)nBytesUploaded == fi.Length)

@@ -107,6 +107,25 @@ namespace SFTPUploader.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void UploadThreadThatFailsKeepsTheImageAndClosesTheConnection()
+        {
+            Harness.Settle(false);
+            Settings.Default.SendWithMultiThread = true;
+            string image = Harness.Image(Settings.Default.LocalDir, "refused");
+            // A folder of the same name on the server makes it refuse the upload.
+            Directory.CreateDirectory(Path.Combine(server.Folder, "refused.dcm"));
+            using (frmMain form = Harness.Start())
+            {
+                // SendFile starts each upload thread: what it lets out ends the program.
+                Harness.Call(form, "SendFile", image);
+                Assert.True(File.Exists(image));
+                // No socket is left in state 01 (established) towards port 21 (0015).
+                Assert.DoesNotContain(File.ReadAllLines("/proc/net/tcp").Concat(File.ReadAllLines("/proc/net/tcp6")), line => line.Contains(":0015 01 "));
+                form.Close();
+            }
+        }
     }
 
     public class UploadWithoutServerTests
