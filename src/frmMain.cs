@@ -1010,10 +1010,10 @@ namespace SFTPUploader
             try
             {
                 bool result = p.Start();
-                // Standard output is read to the end before waiting, so a child that fills the
-                // pipe cannot block. The timeout only starts counting once the child has closed
-                // its output.
-                output = p.StandardOutput.ReadToEnd();
+                // Standard output is read in the background, so a child that fills the pipe
+                // cannot block, and the timeout counts from the start.
+                p.OutputDataReceived += (sender, e) => output += e.Data;
+                p.BeginOutputReadLine();
                 if (!p.WaitForExit(waitTimeout))
                 {
                     p.Kill();
