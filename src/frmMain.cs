@@ -241,7 +241,10 @@ namespace SFTPUploader
                     if(File.Exists(Settings.Default.CopyImageTo + "\\" + fi.Name)) File.Delete(Settings.Default.CopyImageTo + "\\" + fi.Name);
                     File.Move(pathToFile, Settings.Default.CopyImageTo + "\\" + fi.Name);
                 }
-                catch { }
+                catch
+                {
+                    ret = 1;
+                }
             }
 
             return ret;
