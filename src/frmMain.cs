@@ -1350,8 +1350,8 @@ namespace SFTPUploader
                 EnqueueFiles(destinationNodes);
                 
                 // Ensure we have enough workerThreads objects available
-                if (workerThreads == null)
-                    workerThreads = new BackgroundWorker[destinationNodes.Length];
+                if (workerThreads == null || workerThreads.Length < destinationNodes.Length)
+                    Array.Resize(ref workerThreads, destinationNodes.Length);
                 
                 // Iterate through the DestinationNodes array and create workerThreads objects with hooked-up events
                 for (int i = 0; i < destinationNodes.Length; i++) 
