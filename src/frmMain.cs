@@ -839,7 +839,6 @@ namespace SFTPUploader
 
         void SendFilesToDICOMNodes()
         {
-            bool removeFile = true;
             // SendImagesToNodes holds nodes separated by '$'. Each node has four '|' fields: [0]
             // host, [1] port, [2] called AE title, [3] a tag added to file names. Nodes with any
             // other field count are skipped.
@@ -855,6 +854,7 @@ namespace SFTPUploader
             foreach (string file in files)
             {
                 FileInfo fi = new FileInfo(file);
+                bool removeFile = true;
                 currfile++;
                 if (IsFileInUse(file))
                     continue;
@@ -882,8 +882,7 @@ namespace SFTPUploader
                             catch (SystemException ex)
                             {
                                 ErrorLog(ex.Message);
-                                // One failed copy keeps the original for the rest of this pass,
-                                // because removeFile is never reset for later files.
+                                // A failed copy keeps this file's original.
                                 removeFile = false;
                             }
                         }
@@ -1423,7 +1422,6 @@ namespace SFTPUploader
         /// </summary>
         void EnqueueFiles(string[] nodes)
         {
-            bool removeFile = true;
             if (nodes.Length == 0)
                 return;
 
@@ -1434,6 +1432,7 @@ namespace SFTPUploader
             foreach (string file in files)
             { 
                 FileInfo fi = new FileInfo(file);
+                bool removeFile = true;
                 if (IsFileInUse(file))
                     continue;
 
