@@ -1,4 +1,3 @@
-#pragma warning disable 414, 169, 219
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +15,6 @@ using AlexPilotti.FTPS.Client;
 using System.Xml;
 using System.Globalization;
 using System.ComponentModel;
-#pragma warning restore 
 
 namespace SFTPUploader
 {
@@ -861,9 +859,7 @@ namespace SFTPUploader
 
                 foreach (string node in destinationNodes)
                 {
-#pragma warning disable 219
                     bool success = false;
-#pragma warning restore 219
                     string[] strNode = node.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     if (strNode.Length == 4)
                     {
@@ -1499,9 +1495,7 @@ namespace SFTPUploader
             {
                 FileInfo fi = new FileInfo(file);
                 currFile++;
-#pragma warning disable 219
                 bool success = false;
-#pragma warning restore 219
                 if (IsFileInUse(file))
                     continue;
 
