@@ -50,7 +50,7 @@ namespace SFTPUploader
             FormClosing += frmMain_FormClosing;
             Load += frmMain_Load;
             Resize += frmMain_Resize;
-            Text += " v" + Application.ProductVersion.ToString() + ": " + Settings.Default.LocalDir + "; Port " + Settings.Default.ArchivePort.ToString() + (Settings.Default.CopyImageTo.Trim() != "" ? "; Copy: " + Settings.Default.CopyImageTo : "");
+            Text += " v" + Application.ProductVersion + ": " + Settings.Default.LocalDir + "; Port " + Settings.Default.ArchivePort + (Settings.Default.CopyImageTo.Trim() != "" ? "; Copy: " + Settings.Default.CopyImageTo : "");
             notifyIcon1.DoubleClick += notifyIcon1_DoubleClick;
             notifyIcon1.BalloonTipIcon = ToolTipIcon.Info;
             notifyIcon1.BalloonTipText = this.Text;
@@ -67,7 +67,7 @@ namespace SFTPUploader
             {
                 tabControl1.SelectedTab = tabPage2;
                 txtKVP.Select();
-                Text = "CALRATRO Dose 2. Version: " + Application.ProductVersion.ToString();
+                Text = "CALRATRO Dose 2. Version: " + Application.ProductVersion;
                 // Images left in the folder from a previous run are listed again, since the
                 // watcher only reports new files.
                 FillListAfterShutDown();
@@ -590,9 +590,6 @@ namespace SFTPUploader
                         }
                         ulong nBytesUploaded = 0;
 
-                        int maxfilestosend = 0;
-
-
                         if (SFTPUploader.Properties.Settings.Default.SendWithMultiThread)
                         {
                             activeThreads = new List<Thread>();
@@ -622,8 +619,6 @@ namespace SFTPUploader
                                     txtStatus.Text = "Sending file: " + fi.Name;
                                     nBytesUploaded = theFTPSClient.PutFile(str, fi.Name);
                                     Application.DoEvents();
-
-                                    maxfilestosend++;
                                 }
                                 catch
                                 {
@@ -701,8 +696,7 @@ namespace SFTPUploader
                 FileInfo fi = new FileInfo(exePath);
                 // Matches by process name and by executable path under the same directory. This
                 // keeps a same-named program elsewhere from counting as running.
-                bool ret = Process.GetProcessesByName(fi.Name.Replace(fi.Extension, "")).FirstOrDefault(p => p.MainModule.FileName.StartsWith(fi.DirectoryName, System.StringComparison.InvariantCultureIgnoreCase)) != null;
-                return ret;
+                return Process.GetProcessesByName(fi.Name.Replace(fi.Extension, "")).FirstOrDefault(p => p.MainModule.FileName.StartsWith(fi.DirectoryName, System.StringComparison.InvariantCultureIgnoreCase)) != null;
             }
             else
                 return false;
@@ -948,21 +942,16 @@ namespace SFTPUploader
             NewProcess.StartInfo.Arguments = Argument;
             NewProcess.StartInfo.CreateNoWindow = true;
 
-            bool blResult = false;
-
             try
             {
-                blResult = NewProcess.Start();
+                NewProcess.Start();
 
                 if (waitforexit)
                 {
                     NewProcess.WaitForExit();
                 }
             }
-            catch
-            {
-                blResult = false;
-            }
+            catch { }
 
             return NewProcess;
         }
@@ -1007,7 +996,7 @@ namespace SFTPUploader
 
             try
             {
-                bool result = p.Start();
+                p.Start();
                 // Standard output is read in the background, so a child that fills the pipe
                 // cannot block, and the timeout counts from the start.
                 p.OutputDataReceived += (sender, e) => output += e.Data;
@@ -1040,9 +1029,7 @@ namespace SFTPUploader
 
         void StartProcess(string executable, string arguments)
         {
-            string sWorkingDir;
-            sWorkingDir = GetApplicationPath();
-            OpenFileFromPath(sWorkingDir + executable + ".exe", arguments, false);
+            OpenFileFromPath(GetApplicationPath() + executable + ".exe", arguments, false);
         }
 
         void SpawnSenderProcess()
