@@ -635,7 +635,7 @@ namespace SFTPUploader
                                 {
                                     // Sent files are not deleted immediately. They are queued and
                                     // removed at the start of the next upload tick by
-                                    // CleanUploadedeFiles.
+                                    // CleanUploadedFiles.
                                     filesToDelete.Add(str);
                                     AddToListSentToNodes(new UserData() { Success = true, NodeProcessed = "FTP", FileNameProcessed = str });
                                 }
@@ -676,7 +676,7 @@ namespace SFTPUploader
         {
             tmrUpload.Enabled = false;
             Icon = Resources.shield_green;
-            CleanUploadedeFiles();
+            CleanUploadedFiles();
             SpawnArchiveProcess();
             SpawnProgramProcess();
             txtStatus.Text = "Send attampt...";
@@ -721,7 +721,7 @@ namespace SFTPUploader
             return false;
         }
         
-        void CleanUploadedeFiles()
+        void CleanUploadedFiles()
         {
             foreach (string file in filesToDelete)
             {
@@ -841,7 +841,7 @@ namespace SFTPUploader
             string[] files = Directory.GetFiles(SFTPUploader.Properties.Settings.Default.CopyImageTo, "*.dcm");
             Array.Sort(files);
             Array.Reverse(files);
-            int sslfilecount = files.Length;
+            int fileCount = files.Length;
             int currfile = 0;
             foreach (string file in files)
             {
@@ -901,7 +901,7 @@ namespace SFTPUploader
                         data.NodeProcessed = strNode[2];
                         // Progress is the share of files seen so far, rounded to a whole percent.
                         // Example: file 2 of 8 reports 25.
-                        dicomSend.ReportProgress((int)Math.Round((decimal.Divide(currfile, sslfilecount) * 100), 0), data);
+                        dicomSend.ReportProgress((int)Math.Round((decimal.Divide(currfile, fileCount) * 100), 0), data);
                     }
                 }
 
@@ -916,7 +916,7 @@ namespace SFTPUploader
                         data.Success = true;
                         data.FileNameProcessed = fi.Name;
                         data.NodeProcessed = " : enqueued...";
-                        dicomSend.ReportProgress((int)Math.Round((decimal.Divide(currfile, sslfilecount) * 100), 0), data);
+                        dicomSend.ReportProgress((int)Math.Round((decimal.Divide(currfile, fileCount) * 100), 0), data);
                     }
 
                 }
@@ -1476,7 +1476,7 @@ namespace SFTPUploader
             // Only this node's copies match the "$" + tag prefix. strNode[3] is read here before
             // the length check below, so a node with fewer than four fields throws at this point.
             string[] files = Directory.GetFiles(SFTPUploader.Properties.Settings.Default.CopyImageTo, @"$" + strNode[3] + "*.dcm");
-            int sslfilecount = files.Length;
+            int fileCount = files.Length;
             int currFile = 0, sentSuccessCount = 0;
             foreach (string file in files)
             {
@@ -1525,8 +1525,8 @@ namespace SFTPUploader
                                 NodeProcessed = strNode[2]
                             };
 
-                            if (sslfilecount > 0)
-                                sender.ReportProgress((int)Math.Round(decimal.Divide(currFile, sslfilecount) * 100, 0), data);
+                            if (fileCount > 0)
+                                sender.ReportProgress((int)Math.Round(decimal.Divide(currFile, fileCount) * 100, 0), data);
 
                         }
                         catch (SystemException ex)
